@@ -1,0 +1,27 @@
+// Stand-in for the game's script host API: the vector type that positions and directions use.
+namespace GTA.Math
+{
+    public struct Vector3
+    {
+        public float X;
+        public float Y;
+        public float Z;
+
+        public Vector3(float x, float y, float z)
+        {
+            X = x;
+            Y = y;
+            Z = z;
+        }
+
+        public static Vector3 operator +(Vector3 left, Vector3 right)
+        {
+            return new Vector3(left.X + right.X, left.Y + right.Y, left.Z + right.Z);
+        }
+
+        public static Vector3 operator *(Vector3 vector, float scale)
+        {
+            return new Vector3(vector.X * scale, vector.Y * scale, vector.Z * scale);
+        }
+    }
+}
