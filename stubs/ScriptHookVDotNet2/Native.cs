@@ -1,6 +1,4 @@
 // Stand-in for the game's script host API: the two native functions that the script calls.
-using System;
-
 namespace GTA.Native
 {
     public enum Hash
@@ -23,27 +21,23 @@ namespace GTA.Native
 
         static object Run(Hash hash, object[] arguments)
         {
-            switch (hash)
+            if (hash == Hash.SET_PED_RELATIONSHIP_GROUP_HASH)
             {
-                case Hash.GET_HASH_KEY:
-                    // The game's hash of a name: Jenkins one-at-a-time over the lower-cased text.
-                    uint key = 0;
-                    foreach (char c in ((string)arguments[0]).ToLowerInvariant())
-                    {
-                        key += c;
-                        key += key << 10;
-                        key ^= key >> 6;
-                    }
-                    key += key << 3;
-                    key ^= key >> 11;
-                    key += key << 15;
-                    return unchecked((int)key);
-                case Hash.SET_PED_RELATIONSHIP_GROUP_HASH:
-                    ((Ped)arguments[0]).RelationshipGroup = (int)arguments[1];
-                    return null;
-                default:
-                    throw new NotSupportedException(hash.ToString());
+                ((Ped)arguments[0]).RelationshipGroup = (int)arguments[1];
+                return null;
             }
+            // GET_HASH_KEY: the game's hash of a name, Jenkins one-at-a-time over the lower-cased text.
+            uint key = 0;
+            foreach (char c in ((string)arguments[0]).ToLowerInvariant())
+            {
+                key += c;
+                key += key << 10;
+                key ^= key >> 6;
+            }
+            key += key << 3;
+            key ^= key >> 11;
+            key += key << 15;
+            return unchecked((int)key);
         }
     }
 }
