@@ -236,11 +236,11 @@ namespace ZombiesAttack
         {
             if (!InitializedPlayerInAreaZombieAttacker1)
             {
-                // The area is anchored on the current position of Zombie3 and is re-read every
-                // tick. Its height runs from 1.16701 to 1000.1, whatever the ground level. Once
+                // The area is a square 200 wide, centred on the current position of Zombie3 and
+                // re-read every tick. Its height runs from 1000.1 below Zombie3 to 1000.1 above. Once
                 // the player falls outside it, the wave is torn down even if most peds are still
                 // alive.
-                if (!Game.Player.Character.IsInArea(new Vector3(Zombie3.Position.X, Zombie3.Position.Y, 1.16701f), new Vector3(Zombie3.Position.X, Zombie3.Position.Y, 1000.1f), 200))
+                if (!Game.Player.Character.IsInArea(Zombie3.Position + new Vector3(-100, 0, -1000.1f), Zombie3.Position + new Vector3(100, 0, 1000.1f), 200))
                 {
 
                     // Teardown order matters here. Re-tasking is disabled first, then the audio

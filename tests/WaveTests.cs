@@ -76,10 +76,15 @@ public class WaveTests
     {
         script.RaiseTick();
         Ped[] first = Wave();
+        player.Position = new Vector3(100, 90, 0.5f);
+        script.RaiseTick();
+        Assert.Equal(first, Wave());
+        Assert.Equal(0, AudioLines("stopped"));
+
         player.Position = new Vector3(300, 0, 10);
         script.RaiseTick();
         Assert.All(first, ped => Assert.False(Entity.Exists(ped)));
-        Assert.All(first, ped => Assert.Equal(2, ped.Task.FightOrders));
+        Assert.All(first, ped => Assert.Equal(3, ped.Task.FightOrders));
         Assert.Equal(1, AudioLines("stopped"));
 
         script.RaiseTick();

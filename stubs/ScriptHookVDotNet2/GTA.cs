@@ -54,14 +54,15 @@ namespace GTA
             deleted = true;
         }
 
-        /// <summary>Inside when Z lies between the points' Z and the horizontal distance from the line p1-p2 is at most width / 2.</summary>
+        /// <summary>Inside the game's angled area: the rectangle whose two opposite sides, width long, have their
+        /// midpoints at p1 and p2 seen from above, between the points' Z. Two points on one vertical make no area.</summary>
         public bool IsInArea(Vector3 pos1, Vector3 pos2, float width)
         {
             float dx = pos2.X - pos1.X, dy = pos2.Y - pos1.Y, length = dx * dx + dy * dy;
-            float along = length == 0 ? 0 : System.Math.Max(0, System.Math.Min(1, ((Position.X - pos1.X) * dx + (Position.Y - pos1.Y) * dy) / length));
-            float ex = Position.X - pos1.X - along * dx, ey = Position.Y - pos1.Y - along * dy;
-            return Position.Z >= System.Math.Min(pos1.Z, pos2.Z) && Position.Z <= System.Math.Max(pos1.Z, pos2.Z)
-                && System.Math.Sqrt(ex * ex + ey * ey) <= width / 2;
+            float along = ((Position.X - pos1.X) * dx + (Position.Y - pos1.Y) * dy) / length;
+            float across = ((Position.X - pos1.X) * dy - (Position.Y - pos1.Y) * dx) / (float)System.Math.Sqrt(length);
+            return length > 0 && along >= 0 && along <= 1 && System.Math.Abs(across) <= width / 2
+                && Position.Z >= System.Math.Min(pos1.Z, pos2.Z) && Position.Z <= System.Math.Max(pos1.Z, pos2.Z);
         }
     }
 
