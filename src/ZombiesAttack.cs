@@ -64,20 +64,20 @@ namespace ZombiesAttack
         {
             if (!InitializedOnTickZombieAttacker1)
             {
-                Ped PedZenvotro = Game.Player.Character;
+                Ped PlayerPed = Game.Player.Character;
                 // Spawn points are offsets along the player's right and forward axes. For example,
                 // a player at (0,0,z) facing +Y with right +X gets peds at (26,0,z) and (0,24,z).
                 // There are ten distinct points.
-                Vector3 ForwardVectorRightPed1 = PedZenvotro.Position + PedZenvotro.RightVector * 26;
-                Vector3 ForwardVectorRightPed2 = PedZenvotro.Position + PedZenvotro.RightVector * 23;
-                Vector3 ForwardVectorRightPed3 = PedZenvotro.Position + PedZenvotro.RightVector * 19;
-                Vector3 ForwardVectorForwardPed1 = PedZenvotro.Position + PedZenvotro.ForwardVector * 24;
-                Vector3 ForwardVectorForwardPed2 = PedZenvotro.Position + PedZenvotro.ForwardVector * 19;
-                Vector3 VectorRightPed1 = PedZenvotro.Position + PedZenvotro.RightVector * 15;
-                Vector3 VectorRightPed2 = PedZenvotro.Position + PedZenvotro.RightVector * 11;
-                Vector3 VectorRightPed3 = PedZenvotro.Position + PedZenvotro.RightVector * 5;
-                Vector3 VectorForwardPed1 = PedZenvotro.Position + PedZenvotro.ForwardVector * 14;
-                Vector3 VectorForwardPed2 = PedZenvotro.Position + PedZenvotro.ForwardVector * 6;
+                Vector3 ForwardVectorRightPed1 = PlayerPed.Position + PlayerPed.RightVector * 26;
+                Vector3 ForwardVectorRightPed2 = PlayerPed.Position + PlayerPed.RightVector * 23;
+                Vector3 ForwardVectorRightPed3 = PlayerPed.Position + PlayerPed.RightVector * 19;
+                Vector3 ForwardVectorForwardPed1 = PlayerPed.Position + PlayerPed.ForwardVector * 24;
+                Vector3 ForwardVectorForwardPed2 = PlayerPed.Position + PlayerPed.ForwardVector * 19;
+                Vector3 VectorRightPed1 = PlayerPed.Position + PlayerPed.RightVector * 15;
+                Vector3 VectorRightPed2 = PlayerPed.Position + PlayerPed.RightVector * 11;
+                Vector3 VectorRightPed3 = PlayerPed.Position + PlayerPed.RightVector * 5;
+                Vector3 VectorForwardPed1 = PlayerPed.Position + PlayerPed.ForwardVector * 14;
+                Vector3 VectorForwardPed2 = PlayerPed.Position + PlayerPed.ForwardVector * 6;
                 Zombie1 = World.CreatePed(new Model(-1404353274), ForwardVectorRightPed1);
                 Zombie2 = World.CreatePed(new Model(-1404353274), ForwardVectorRightPed2);
                 Zombie3 = World.CreatePed(new Model(-1404353274), ForwardVectorRightPed3);
